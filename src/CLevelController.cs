@@ -162,8 +162,8 @@ namespace game
         public void AddRandomRes(Vector3 pos)
         {
             int[] arrIndexes = new int[] { 0, 1, 2, 3 };
-            // The int Range upper bound is exclusive, so only indexes 0 to 2 can be picked here.
-            int arrInd = Random.Range(0, arrIndexes.Length - 1);
+            // The int Range upper bound is exclusive, so any of the four indexes can be picked.
+            int arrInd = Random.Range(0, arrIndexes.Length);
             Sprite res = ResourceList.BaseResources[arrIndexes[arrInd]];
             // Gives 20, 25, 30, 35, 40 or 45, since the int Range excludes 6.
             int count = Random.Range(0, 6) * 5 + 20;
@@ -192,6 +192,7 @@ namespace game
                 if (ResourceList.isNeedShow(elem.Key))
                 {
                     resource.AddResource(elem.Key, elem.Value);
+                    resource_collected += elem.Value;
                 }
             }
 
@@ -291,6 +292,7 @@ namespace game
 
         public void changeStage(CUniversalObject _obj)
         {
+            buildings_built++;
             objectivesController.UpdateReadyInfo(_obj.Name);
         }
 

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace game
+{
+    public class CDialog : MonoBehaviour
+    {
+        public GameObject dialog_panel;
+    }
+}
