@@ -1,4 +1,6 @@
+using System.Linq;
 using example;
+using game;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,6 +24,23 @@ namespace tests
         {
             SceneManager.LoadScene(scene);
             PlayerLoop.Frame(0.1f);
+        }
+
+        /// <summary> An active object's component by the object's name </summary>
+        protected static T Get<T>(string name) where T : Component
+        {
+            return Object.FindObjectsOfType<T>().First(c => c.gameObject.name == name);
+        }
+
+        /// <summary> A part of the level object by name, shown or not </summary>
+        protected static GameObject Part(string name)
+        {
+            return CommonIncludes.getChildGameObject(CLevelController.Instance.gameObject, name);
+        }
+
+        protected static bool Shown(CUniversalObject obj, string part)
+        {
+            return obj.transform.Find(part).gameObject.activeSelf;
         }
 
         /// <summary> Frames of 0.1 s </summary>
