@@ -94,7 +94,9 @@ namespace example
                 Obj("medal" + i, medals);
 
             GameObject menu = Obj("in_game_menu", level, false);
-            Add<Button>("guide_button", Obj("buttons", menu));
+            GameObject buttons = Obj("buttons", menu);
+            foreach (string button in new[] { "guide_button", "continue_button", "Restart" })
+                Add<Button>(button, buttons);
             GameObject simple = Obj("simple_panel", menu, false);
             Add<Text>("title", simple);
             Add<Button>("yes_button", simple);
