@@ -168,6 +168,7 @@ namespace game
             // Gives 20, 25, 30, 35, 40 or 45, since the int Range excludes 6.
             int count = Random.Range(0, 6) * 5 + 20;
             resource.AddResource(res, count);
+            updateResourceStrings();
             CIncomeText incom = Instantiate(IncomeTextPrefrab);
             incom.transform.SetParent(incomParent);
             StartCoroutine(incom.show(count, res, pos, false));

@@ -86,6 +86,9 @@ namespace game
 
         void nextLogo()
         {
+            // Past the last logo the scene change is already requested.
+            if (curentIndex >= Sprites.Count)
+                return;
             if (curentIndex >= 0)
                 Destroy(Sprites[curentIndex]);
             curentIndex++;

@@ -98,6 +98,7 @@ namespace tests
                 given[System.Array.IndexOf(gift, got)] = true;
             }
             Assert.All(given, Assert.True);
+            Assert.Equal(ResourceList.BaseResources.Select(level.getInventoryObjectCount), BaseCounts());
 
             int foodLeft = level.getInventoryObjectCount(food);
             ResourceList price = new ResourceList { { food, 10 }, { Scenes.Item, 3 } };

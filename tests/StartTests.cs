@@ -36,6 +36,14 @@ namespace tests
                 Load("LogoScene");
                 Run(0.1f);
                 Assert.Equal("LoadingScene", Scene);
+
+                // a key on the frame that the last logo runs out moves on once
+                File.WriteAllText(path, "<Logos><Logo File=\"logos/studio.png\" Time=\"2000\" Skippable=\"true\" /></Logos>");
+                Load("LogoScene");
+                Input.Press(KeyCode.Space);
+                PlayerLoop.Frame(5f);
+                Run(0.1f);
+                Assert.Equal("LoadingScene", Scene);
             }
             finally
             {
