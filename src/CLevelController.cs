@@ -108,9 +108,7 @@ namespace game
 
             if (CommonIncludes.getChildGameObject(gameObject, "level_number_text") && TextReplaceController.isInstance)
             {
-                string rebuild_text = string.Empty;
-                int index = 0;
-                index = GameController.Current_level_number;
+                int index = GameController.Current_level_number;
                 // Only the last two digits are shown; above 100 a suffix marks the variant: 105
                 // shows "5(A)", 1005 shows "5(B)".
                 string index_str = (index % 100).ToString();
@@ -118,7 +116,7 @@ namespace game
                 {
                     index_str += (index > 1000) ? "(B)" : "(A)";
                 }
-                rebuild_text = TextReplaceController.getTextWithParameter<string>("Level", index_str);
+                string rebuild_text = TextReplaceController.getTextWithParameter<string>("Level", index_str);
                 CommonIncludes.getChildGameObject(gameObject, "level_number_text").GetComponent<Text>().text = rebuild_text;
             }
 

@@ -20,9 +20,7 @@ namespace game
             CInGameAwards.Instance.saveResults();
 
             // show title
-            string rebuild_text = string.Empty;
-            int index = 0;
-            index = GameController.Current_level_number;
+            int index = GameController.Current_level_number;
             string index_str = (index % 100).ToString();
             if (index > 100)
             {
@@ -30,7 +28,7 @@ namespace game
                 // in CLevelController.
                 index_str += (index < 1000) ? " (A)" : " (B)";
             }
-            rebuild_text = TextReplaceController.getTextWithParameter<string>("Level", index_str);
+            string rebuild_text = TextReplaceController.getTextWithParameter<string>("Level", index_str);
             CommonIncludes.getChildGameObject(gameObject, "title").GetComponent<UnityEngine.UI.Text>().text = rebuild_text;
 
             // show time result

@@ -23,7 +23,7 @@ namespace game
             }
 
             Image logoImg = GetComponent<Image>();
-            logoImg.sprite = CommonIncludes.LoadNewSprite(subDirName + filePath, 100f, false); ;
+            logoImg.sprite = CommonIncludes.LoadNewSprite(subDirName + filePath, 100f, false);
             logoImg.SetNativeSize();
             // The image is shown at half its native pixel size.
             logoImg.rectTransform.sizeDelta /= 2;
