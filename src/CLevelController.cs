@@ -1,4 +1,3 @@
-using game;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -547,7 +546,7 @@ namespace game
             GameObject panel = CommonIncludes.getChildGameObject(in_game_menu_panel, "simple_panel");
             CommonIncludes.getChildGameObject(panel, "title").GetComponent<Text>().text = TextReplaceController.getTextByKey(scene_name + "_title");
             panel.SetActive(true);
-            UnityEngine.UI.Button.ButtonClickedEvent bt = CommonIncludes.getChildGameObject(panel, "yes_button").GetComponent<Button>().onClick;
+            Button.ButtonClickedEvent bt = CommonIncludes.getChildGameObject(panel, "yes_button").GetComponent<Button>().onClick;
             // Clearing first keeps earlier scene targets from also firing.
             bt.RemoveAllListeners();
             bt.AddListener(() => moveToScene(scene_name));

@@ -29,7 +29,7 @@ namespace game
                 index_str += (index < 1000) ? " (A)" : " (B)";
             }
             string rebuild_text = TextReplaceController.getTextWithParameter<string>("Level", index_str);
-            CommonIncludes.getChildGameObject(gameObject, "title").GetComponent<UnityEngine.UI.Text>().text = rebuild_text;
+            CommonIncludes.getChildGameObject(gameObject, "title").GetComponent<Text>().text = rebuild_text;
 
             // show time result
             int seconds = (int)(CLevelTiming.Instance.game_main_timer + CLevelTiming.Instance.externalChangedTime);

@@ -12,8 +12,8 @@ namespace game
         /// Countdown lengths in seconds, indexed by medal - 1: 60, 80, then the level's gold time.
         /// </summary>
         private float[] timers = new float[3];
-        public UnityEngine.UI.Image[] medalImages;
-        public UnityEngine.UI.Image freezeImage;
+        public Image[] medalImages;
+        public Image freezeImage;
         public ParticleSystem snowParticle;
 
         public Animator[] medalAnimator;
