@@ -39,21 +39,21 @@ namespace game
             if (!File.Exists(configName))
                 return string.Empty;
 
-            string Config = File.ReadAllText(configName);
+            string configText = File.ReadAllText(configName);
 
             // find InGameLogo Name
-            int fnd = Config.IndexOf("InGameLogo Name");
-            if (fnd < 0)
+            int start = configText.IndexOf("InGameLogo Name");
+            if (start < 0)
                 return string.Empty;
             // IndexOf returns -1 when nothing is found, so after the +1 this check never fails; no
             // quote gives 0.
-            fnd = Config.IndexOf('\"', fnd) + 1;
-            if (fnd < 0)
+            start = configText.IndexOf('\"', start) + 1;
+            if (start < 0)
                 return string.Empty;
-            int endd = Config.IndexOf('\"', fnd) - fnd;
-            if (endd < 0)
+            int length = configText.IndexOf('\"', start) - start;
+            if (length < 0)
                 return string.Empty;
-            return Config.Substring(fnd, endd);
+            return configText.Substring(start, length);
         }
     }
 }

@@ -41,22 +41,22 @@ namespace game
             string configPath = subDirName + configName;
             if (File.Exists(configPath))
             {
-                string myString;
-                using (StreamReader myReader = new StreamReader(configPath))
+                string configText;
+                using (StreamReader reader = new StreamReader(configPath))
                 {
-                    myString = myReader.ReadToEnd();
+                    configText = reader.ReadToEnd();
                 }
 
-                XmlDocument _Document = new XmlDocument();
-                _Document.XmlResolver = null;
+                XmlDocument document = new XmlDocument();
+                document.XmlResolver = null;
 
-                Debug.Log(myString);
+                Debug.Log(configText);
 
-                _Document.LoadXml(myString);
+                document.LoadXml(configText);
 
-                if (_Document.DocumentElement.Name == "Logos")
+                if (document.DocumentElement.Name == "Logos")
                 {
-                    foreach (XmlNode elem in _Document.DocumentElement)
+                    foreach (XmlNode elem in document.DocumentElement)
                     {
                         if (elem.Name != "Logo")
                             continue;
