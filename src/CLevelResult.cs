@@ -40,8 +40,8 @@ namespace game
             int medal = CLevelTiming.Instance.medal - 1;
             if (medal < 0)
                 medal = 0;
-            string[] conrats_keys = new string[] { "Congrats_nothing", "Congrats_nothing", "Congrats_nothing" };
-            string key_for_show_congrats = conrats_keys[medal];
+            string[] congrats_keys = new string[] { "Congrats_nothing", "Congrats_nothing", "Congrats_nothing" };
+            string key_for_show_congrats = congrats_keys[medal];
             CommonIncludes.getChildGameObject(gameObject, "congrats_text").GetComponent<Text>().text = TextReplaceController.getTextByKey(key_for_show_congrats);
 
             //show only get medals

@@ -73,28 +73,28 @@ namespace game
 
             // The medal currently at stake is counted down; once no medal is left, nothing further
             // runs.
-            int curs = medal - 1;
-            if (curs < 0)
+            int medalIndex = medal - 1;
+            if (medalIndex < 0)
                 return;
-            float timer = timers[curs];
+            float timer = timers[medalIndex];
 
             // The fraction of the current medal's time that is left: with 20 of 80 seconds used,
             // the value is 0.75.
-            float delta = (timer - gameCurrentTimer) / timer;
+            float fractionLeft = (timer - gameCurrentTimer) / timer;
             // fillAmount only ever shrinks, so a time bonus never refills the medal image.
-            if (medalImages[curs].fillAmount > delta)
+            if (medalImages[medalIndex].fillAmount > fractionLeft)
             {
-                medalImages[curs].fillAmount = delta;
+                medalImages[medalIndex].fillAmount = fractionLeft;
             }
 
-            if (delta <= 0)
+            if (fractionLeft <= 0)
             {
                 CSoundManager.StartSound(this, audioSource, Timeout);
 
-                medalImages[curs].gameObject.SetActive(false);
-                if (medalAnimator[curs])
+                medalImages[medalIndex].gameObject.SetActive(false);
+                if (medalAnimator[medalIndex])
                 {
-                    medalAnimator[curs].enabled = true;
+                    medalAnimator[medalIndex].enabled = true;
                 }
 
                 medal--;
@@ -115,7 +115,7 @@ namespace game
             }
         }
 
-        public IEnumerator setFreezePause(float delta)
+        public IEnumerator setFreezePause(float duration)
         {
             Color _color = freezeImage.color;
             snowParticle.Play();
@@ -127,7 +127,7 @@ namespace game
             }
 
             // With the default of 10, this holds 8 seconds between the roughly 1 second fades.
-            yield return new WaitForSeconds(delta - 2);
+            yield return new WaitForSeconds(duration - 2);
 
             snowParticle.Stop();
 
